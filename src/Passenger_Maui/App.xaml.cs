@@ -8,10 +8,7 @@ public partial class App : Application
     {
         InitializeComponent();
 
-        // SetEvent is called here and again inside the MainPage constructor, so each handler is
-        // attached twice.
         MainPage mainPage = new MainPage();
-        mainPage.SetEvent();
         // DisplayAlertNoInternet shows its alert through Application.Current.MainPage, which is
         // this page.
         MainPage = mainPage;

@@ -207,9 +207,9 @@ public class Index : LayoutBase
         builder.AddAttribute(100, "class", "w3-row");
         builder.OpenElement(101, "div");
         builder.AddAttribute(102, "class", "w3-col s10");
-        // The pattern only checks that input starts with "+" followed by one allowed character,
-        // and it is checked only on a real form submit.
-        builder.AddMarkupContent(103, "<input class=\"w3-input\" id=\"phone_number\" type=\"tel\" autocomplete=\"new-password\" spellcheck=\"false\" pattern=\"\\+[0-9\\s\\-\\(\\)]\">\r\n                            ");
+        // The pattern takes a "+" followed by digits, spaces, dashes and brackets; script checks it
+        // as the number is typed.
+        builder.AddMarkupContent(103, "<input class=\"w3-input\" id=\"phone_number\" type=\"tel\" autocomplete=\"new-password\" spellcheck=\"false\" pattern=\"\\+[0-9\\s\\-\\(\\)]+\">\r\n                            ");
         builder.OpenElement(104, "span");
         builder.AddAttribute(105, "id", "error-msg");
         builder.AddAttribute(106, "class", "hidden red");
