@@ -91,8 +91,9 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute { }
 
-    public class Application(IntPtr handle, JniHandleOwnership ownership) : Context
+    public class Application : Context
     {
+        public Application(IntPtr handle, JniHandleOwnership ownership) { }
         public virtual void OnCreate() { }
     }
 

@@ -27,7 +27,7 @@ function showLists() {
         })));
     delayedCount = String(Object.values(orders).filter(isDelayed).length);
     showBadge();
-    document.querySelector('.chat-order').classList.toggle('hidden', !isActive(orders[chosen] ?? { cancelled: true }));
+    document.querySelector('.chat-order').classList.toggle('hidden', !(chosen in orders && isActive(orders[chosen])));
     if (chat?.isConnected) chat.querySelector('ul').replaceChildren(...Object.values(orders[chat.key].messages ?? {})
         .map(message => Object.assign(document.createElement('li'), { innerText: message.text })));
 }
@@ -43,7 +43,8 @@ function showBadge() {
     if (badge && badge.textContent != delayedCount) badge.textContent = delayedCount;
 }
 new MutationObserver(showBadge).observe(document.body, { childList: true, subtree: true });
-document.addEventListener('texts', showLists);
+// A delayed order becomes active when its time comes: the lists are shown anew with the texts and on each section.
+for (const event of ['texts', 'section']) document.addEventListener(event, showLists);
 
 function showStep(n) {
     step = n;
