@@ -6,6 +6,7 @@ export const isDelayed = order => !order.cancelled && order.delayed > Date.now()
 export const isActive = order => !order.cancelled && !isDelayed(order);
 
 const $ = id => document.getElementById(id), all = selector => [...document.querySelectorAll(selector)];
+const fields = ['from', 'to', 'discription'];
 let db, path, orders = {}, delayedCount = '-', step = 0, options = {}, chosen, chat;
 
 export function showOrders(database, user) {
@@ -58,7 +59,7 @@ function showStep(n) {
 }
 
 function showSummary() {
-    const rows = all('#pre-order > .w3-row > div'), values = ['from', 'to', 'discription'].map(id => $(id).value.trim());
+    const rows = all('#pre-order > .w3-row > div'), values = fields.map(id => $(id).value.trim());
     values.forEach((value, i) => rows[i].querySelector('span').textContent = value);
     rows[2].classList.toggle('hidden', !values[2]);
     const chosenOptions = [options.features, options.delayed && new Date(options.delayed).toLocaleString(), options.taxis > 1 && options.taxis, options.hurry && '✓'];
@@ -70,10 +71,10 @@ function showSummary() {
 }
 
 async function order() {
-    const [from, to, note] = ['from', 'to', 'discription'].map(id => $(id).value.trim());
+    const [from, to, note] = fields.map(id => $(id).value.trim());
     if (!from || !to) return;
     await push(ref(db, path), { from, to, note, ...options, date: Date.now() });
-    ['from', 'to', 'discription'].forEach(id => $(id).value = '');
+    fields.forEach(id => $(id).value = '');
     options = {};
     showStep(0);
     NavigateToSection(1);
