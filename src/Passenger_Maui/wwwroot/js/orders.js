@@ -43,7 +43,7 @@ function showBadge() {
     const badge = document.querySelector('.countly');
     if (badge && badge.textContent != delayedCount) badge.textContent = delayedCount;
 }
-new MutationObserver(showBadge).observe(document.body, { childList: true, subtree: true });
+new MutationObserver(showBadge).observe($('sidebar-left'), { childList: true, subtree: true });
 // A delayed order becomes active when its time comes: the lists are shown anew with the texts and on each section.
 for (const event of ['texts', 'section']) document.addEventListener(event, showLists);
 
@@ -109,16 +109,14 @@ window.openOtionsModal = () => dialog(texts.options, `
     <p><label>${texts.delayed_orders}<input class="w3-input" type="datetime-local" name="delayed"></label></p>
     <p><label>${texts.num_taxies}<input class="w3-input" type="number" min="1" value="1" name="taxis"></label></p>
     <p><label><input class="w3-check" type="checkbox" name="hurry"> ${texts.hurring}</label></p>`, [
-    [texts.ok, form => {
-        options = { features: form.features.checked, delayed: form.delayed.value ? new Date(form.delayed.value).getTime() : undefined, taxis: +form.taxis.value, hurry: form.hurry.checked };
-        form.parentNode.remove();
-        if (step == 2) showSummary();
-    }],
-    [texts.cancel, form => {
-        options = {};
-        form.parentNode.remove();
-        if (step == 2) showSummary();
-    }]]);
+    [texts.ok, form => keepOptions(form, { features: form.features.checked, delayed: form.delayed.value ? new Date(form.delayed.value).getTime() : undefined, taxis: +form.taxis.value, hurry: form.hurry.checked })],
+    [texts.cancel, form => keepOptions(form, {})]]);
+
+function keepOptions(form, chosenOptions) {
+    options = chosenOptions;
+    form.parentNode.remove();
+    if (step == 2) showSummary();
+}
 
 function openChat() {
     chat = dialog(texts.chat, `<ul class="w3-ul"></ul><input class="w3-input" name="text">`, [[texts.send, form => {
