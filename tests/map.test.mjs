@@ -22,6 +22,7 @@ test('auto location allowed on the device: the map is centred on the position, t
 test('auto location refused by the device: the map stays where it was', async () => {
     const app = await start({ geolocation: position, env: { DEVICE_LOCATION: 'deny' } }), { page } = app;
     await signIn(app);
+    await app.shown('#icon-center-map');
     const before = await centre(page);
     await page.click('#auto_location');
     await page.waitForTimeout(1000);

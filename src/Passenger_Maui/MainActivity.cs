@@ -16,8 +16,7 @@ public class MainActivity : MauiAppCompatActivity
     {
         var nav = Microsoft.Maui.Controls.Application.Current?.MainPage?.Navigation;
 
-        // base.OnBackPressed is never called. With pages pushed, modals open or no navigation, the
-        // press does nothing.
+        // With pages pushed, modals open or no navigation, the base handling takes the press.
         if (nav != null)
         {
             // If the navigation stack and modal stack only.
@@ -40,6 +39,10 @@ public class MainActivity : MauiAppCompatActivity
                     this.backPressed = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 }
             }
+            else
+                base.OnBackPressed();
         }
+        else
+            base.OnBackPressed();
     }
 }

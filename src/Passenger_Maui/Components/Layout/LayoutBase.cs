@@ -10,7 +10,7 @@ namespace Passenger_Maui.Components.Layout;
 /// Base class for pages. It loads auth state, active-order state and localized texts once, after
 /// the first render.
 /// </summary>
-public class LayoutBase : LayoutComponentBase
+public class LayoutBase : LayoutComponentBase, IAsyncDisposable
 {
     [Inject]
     public IJSRuntime? JsRuntime { get; set; }
@@ -26,6 +26,8 @@ public class LayoutBase : LayoutComponentBase
 
     public LanguageContent? Content { get; set; }
 
+    private IJSObjectReference? module;
+
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         await base.OnAfterRenderAsync(firstRender);
@@ -36,7 +38,7 @@ public class LayoutBase : LayoutComponentBase
             {
                 // The module import has to finish before the functions.* calls below, so the steps
                 // run in this order.
-                await JsRuntime.InvokeAsync<IJSObjectReference>("import", "/js/firebase-set.js");
+                module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "/js/firebase-set.js");
                 IsAuth = await JsRuntime.InvokeAsync<bool>("functions.isAuth");
                 HasActiveOrder = await JsRuntime.InvokeAsync<bool>("functions.hasActiveOrder");
                 // A "bg-BG" culture selects 0 and any other culture selects 1. A null culture
@@ -54,5 +56,11 @@ public class LayoutBase : LayoutComponentBase
                 StateHasChanged();
             }
         }
+    }
+
+    public virtual async ValueTask DisposeAsync()
+    {
+        if (module is not null)
+            await module.DisposeAsync();
     }
 }

@@ -34,6 +34,8 @@ namespace Passenger_Maui.Components.Layout
         /// </summary>
         private string NavMenuCssClass => collapseNavMenu ? "collapsed" : "";
 
+        private DotNetObjectReference<NavMenu>? dotNetReference;
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, "<style b-g471ouyj1x>\r\n    .countly {\r\n        margin-top: -8px !important;\r\n        font-size: 12px;\r\n        padding-left: 5px;\r\n        padding-right: 5px;\r\n        position: absolute;\r\n        margin-left: -10px !important;\r\n    }\r\n</style>\r\n");
@@ -165,7 +167,7 @@ namespace Passenger_Maui.Components.Layout
             // script call ClosePanel later.
             if (firstRender && JsRuntime is not null)
             {
-                var dotNetReference = DotNetObjectReference.Create(this);
+                dotNetReference = DotNetObjectReference.Create(this);
                 await JsRuntime.InvokeVoidAsync("GLOBAL.SetDotnetReference", dotNetReference);
             }
         }
@@ -200,6 +202,12 @@ namespace Passenger_Maui.Components.Layout
                 await JsRuntime.InvokeVoidAsync("functions.SignOut");
 
             Microsoft.Maui.Controls.Application.Current?.Quit();
+        }
+
+        public override async ValueTask DisposeAsync()
+        {
+            dotNetReference?.Dispose();
+            await base.DisposeAsync();
         }
     }
 }
