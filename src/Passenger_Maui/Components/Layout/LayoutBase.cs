@@ -43,8 +43,8 @@ public class LayoutBase : LayoutComponentBase, IAsyncDisposable
                 HasActiveOrder = await JsRuntime.InvokeAsync<bool>("functions.hasActiveOrder");
                 // A "bg-BG" culture selects 0 and any other culture selects 1. A null culture
                 // falls back to 0.
-                int curretnLangage = CultureInfo.CurrentCulture == null || CultureInfo.CurrentCulture.Name == "bg-BG" ? 0 : 1;
-                string content = await JsRuntime.InvokeAsync<string>("getLanguageContent", curretnLangage);
+                int currentLanguage = CultureInfo.CurrentCulture == null || CultureInfo.CurrentCulture.Name == "bg-BG" ? 0 : 1;
+                string content = await JsRuntime.InvokeAsync<string>("getLanguageContent", currentLanguage);
 
                 // An empty reply leaves Content null, and the labels stay blank.
                 if (!String.IsNullOrEmpty(content))

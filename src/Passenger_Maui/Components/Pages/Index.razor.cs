@@ -302,7 +302,7 @@ public class Index : LayoutBase
         builder.AddAttribute(163, "class", "w3-btn w3-orange w3-block");
         // This is the only button wired to a .NET handler. The next, start, cancel and chat
         // buttons are handled entirely by script code.
-        builder.AddAttribute(164, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, openOtionsModal));
+        builder.AddAttribute(164, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, openOptionsModal));
         builder.AddMarkupContent(165, "<i class=\"fa-solid fa-list invers\"></i>");
         builder.OpenElement(166, "span");
         builder.AddContent(167, Content?.options);
@@ -365,11 +365,11 @@ public class Index : LayoutBase
     /// exception thrown by the JS call is not seen by the caller. It does nothing when JsRuntime
     /// has not been injected.
     /// </summary>
-    private async void openOtionsModal()
+    private async void openOptionsModal()
     {
         if (JsRuntime != null)
         {
-            await JsRuntime.InvokeVoidAsync("openOtionsModal");
+            await JsRuntime.InvokeVoidAsync("openOptionsModal");
         }
     }
 

@@ -104,7 +104,7 @@ function dialog(title, form, buttons) {
     return box;
 }
 
-window.openOtionsModal = () => dialog(texts.options, `
+window.openOptionsModal = () => dialog(texts.options, `
     <p><label><input class="w3-check" type="checkbox" name="features"> ${texts.features}</label></p>
     <p><label>${texts.delayed_orders}<input class="w3-input" type="datetime-local" name="delayed"></label></p>
     <p><label>${texts.num_taxies}<input class="w3-input" type="number" min="1" value="1" name="taxis"></label></p>
