@@ -8,10 +8,9 @@ public partial class App : Application
     {
         InitializeComponent();
 
-        MainPage mainPage = new MainPage();
         // DisplayAlertNoInternet shows its alert through Application.Current.MainPage, which is
         // this page.
-        MainPage = mainPage;
+        MainPage = new MainPage();
     }
 
     protected override void OnStart()

@@ -65,8 +65,7 @@ public partial class MainPage : ContentPage
         e.WebView.Settings.SetGeolocationDatabasePath(e.WebView.Context?.FilesDir?.Path);
 
         // Built from the chrome client already installed plus the activity, then set in its place.
-        PermissionManagingBlazorWebChromeClient permissionManagingBlazorWebChromeClient = new PermissionManagingBlazorWebChromeClient(e.WebView.WebChromeClient, componentActivity);
-        e.WebView.SetWebChromeClient(permissionManagingBlazorWebChromeClient);
+        e.WebView.SetWebChromeClient(new PermissionManagingBlazorWebChromeClient(e.WebView.WebChromeClient, componentActivity));
 
         // ConnectivityChanged only reports changes, so a connection that is already down at
         // startup is checked here once.

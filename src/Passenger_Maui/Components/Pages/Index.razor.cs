@@ -384,7 +384,7 @@ public class Index : LayoutBase
             if (JsRuntime != null)
             {
                 // A null IsAuth, meaning the state is still unknown, is treated as signed out.
-                if (IsAuth != null && (bool)IsAuth)
+                if (IsAuth == true)
                 {
                     // An authenticated user lands on active orders (1) when one exists, and
                     // otherwise on the order form (0). The numbers follow the order of the
