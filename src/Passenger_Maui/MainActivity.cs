@@ -19,7 +19,7 @@ public class MainActivity : MauiAppCompatActivity
         // With pages pushed, modals open or no navigation, the base handling takes the press.
         if (nav != null)
         {
-            // If the navigation stack and modal stack only.
+            // Only the root page is shown and no modal is open.
             if (nav.NavigationStack.Count <= 1 && nav.ModalStack.Count <= 0)
             {
                 // A second press within 2000 ms exits. backPressed starts at 0, so the first press
